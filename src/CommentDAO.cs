@@ -36,7 +36,7 @@ namespace web.Code
 			cmd.Parameters["@addTime"].Value = commentVO.AddTime;
 			
 			Connection.Open();
-			cmd.ExecuteNonQuery();
+			flag = cmd.ExecuteNonQuery();
 			Connection.Close();
 
 			return flag;
