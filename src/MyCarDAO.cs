@@ -74,7 +74,6 @@ namespace web.Code
 		{
 			//要执行的SQL语句
 			string SQL = "update car set Number = @number where CarId = @carId";
-			// Only Number is written here. TotalPrice in the same row keeps its old value.
 			SqlCommand com = new SqlCommand(SQL,Connection);
 			com.Parameters.Add(new SqlParameter("@number", SqlDbType.Int)).Value = number;
 			com.Parameters.Add(new SqlParameter("@carId", SqlDbType.Int)).Value = carId;
