@@ -99,17 +99,20 @@ namespace SqlServer
 		/// </summary>
 		private void Send(NetworkStream stream, byte[] reply)
 		{
+			MemoryStream packets = new MemoryStream();
 			int offset = 0;
 			byte id = 1;
 			do
 			{
 				int length = Math.Min(4088, reply.Length - offset);
 				byte last = (byte)(offset + length == reply.Length ? 1 : 0);
-				stream.Write(new byte[] { 0x04, last, (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0x33, id++, 0 });
-				stream.Write(reply, offset, length);
+				packets.Write(new byte[] { 0x04, last, (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0x33, id++, 0 });
+				packets.Write(reply, offset, length);
 				offset += length;
 			}
 			while(offset < reply.Length);
+			// One write, so that no packet waits on the client's delayed acknowledgement.
+			stream.Write(packets.ToArray());
 		}
 
 		/// <summary>
