@@ -87,7 +87,7 @@ namespace SqlServer
 						Send(stream, Answer(header[0], message.ToArray()));
 					}
 				}
-				catch(Exception e) when(e is IOException || e is EndOfStreamException)
+				catch(IOException)
 				{
 					// The client closed the connection.
 				}
@@ -189,7 +189,7 @@ namespace SqlServer
 					WriteSet(writer, set, (byte)(type == 0x01 ? 0xFD : 0xFF));
 				WriteDone(writer, done, (ushort)(result.RowCount >= 0 ? 0x10 : 0), Math.Max(result.RowCount, 0));
 			}
-			catch(Exception e) when(!(e is IOException))
+			catch(Exception e)
 			{
 				reply.SetLength(0);
 				string server = "127.0.0.1";
