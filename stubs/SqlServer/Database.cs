@@ -37,10 +37,13 @@ namespace SqlServer
 		/// </summary>
 		public Result Call(string procedure, Dictionary<string, object> parameters)
 		{
-			string body;
-			if(!procedures.TryGetValue(procedure, out body))
-				throw new ArgumentException("Could not find stored procedure '" + procedure + "'.");
-			return Execute(body, parameters);
+			lock(connection)
+			{
+				string body;
+				if(!procedures.TryGetValue(procedure, out body))
+					throw new ArgumentException("Could not find stored procedure '" + procedure + "'.");
+				return Execute(body, parameters);
+			}
 		}
 
 		/// <summary>
@@ -52,7 +55,7 @@ namespace SqlServer
 			Match match = Regex.Match(sql, @"^\s*create\s+procedure\s+(\w+)\b.*?\sas\s(.*)$", Options);
 			if(match.Success)
 			{
-				lock(procedures)
+				lock(connection)
 					procedures[match.Groups[1].Value] = match.Groups[2].Value;
 				return result;
 			}
@@ -69,8 +72,8 @@ namespace SqlServer
 			if(match.Success)
 				sql = match.Groups[1].Value + " " + match.Groups[3].Value + " limit " + match.Groups[2].Value;
 			lock(connection)
+			using(SqliteCommand command = new SqliteCommand(sql, connection))
 			{
-				SqliteCommand command = new SqliteCommand(sql, connection);
 				foreach(KeyValuePair<string, object> parameter in parameters)
 					command.Parameters.AddWithValue(parameter.Key, parameter.Value);
 				using(SqliteDataReader reader = command.ExecuteReader())
