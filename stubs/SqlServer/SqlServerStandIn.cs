@@ -305,7 +305,7 @@ namespace SqlServer
 						{
 							DateTime time = Convert.ToDateTime(value, CultureInfo.InvariantCulture);
 							writer.Write((time.Date - Epoch).Days);
-							writer.Write((uint)(time.TimeOfDay.Ticks * 3 / 100000));
+							writer.Write((uint)Math.Round(time.TimeOfDay.Ticks * 3 / 100000.0));
 						}
 					}
 				}
