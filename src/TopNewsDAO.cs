@@ -34,9 +34,15 @@ namespace web.Code
 			cmd.Parameters["@isAtIndex"].Value = topNewsVO.IsAtIndex;
 			cmd.Parameters["@isFirst"].Value = topNewsVO.IsFirst;
 
-			Connection.Open();
-			result = cmd.ExecuteNonQuery();
-			Connection.Close();
+			try
+			{
+				Connection.Open();
+				result = cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				Connection.Close();
+			}
 
 			return result;
 		}
@@ -51,12 +57,19 @@ namespace web.Code
 			SqlCommand cmd = new SqlCommand("select CategoryId from category where CategoryName = @categoryName" , Connection);
 			cmd.Parameters.Add(new SqlParameter("@categoryName" , System.Data.SqlDbType.VarChar));
 			cmd.Parameters["@categoryName"].Value = (object)categoryName ?? string.Empty;
-			Connection.Open();
-			SqlDataReader reader = cmd.ExecuteReader();
+			try
+			{
+				Connection.Open();
+				SqlDataReader reader = cmd.ExecuteReader();
 
-			if(reader.Read())
-				categoryId = Convert.ToInt32(reader["CategoryId"].ToString());
-			Connection.Close();
+				if(reader.Read())
+					categoryId = Convert.ToInt32(reader["CategoryId"].ToString());
+				reader.Close();
+			}
+			finally
+			{
+				Connection.Close();
+			}
 			return categoryId;
 		}
 
@@ -72,22 +85,28 @@ namespace web.Code
 			cmd.Parameters.Add(new SqlParameter("@id" , System.Data.SqlDbType.Int));
 			cmd.Parameters["@id"].Value = topId;
 
-			Connection.Open();
-			SqlDataReader reader = cmd.ExecuteReader();
-			TopNewsVO topNewsVO = new TopNewsVO();
-			
-			if(reader.Read())
+			try
 			{
-				topNewsVO.TopId = reader.GetInt32(0);
-				topNewsVO.Title = reader.GetString(1);
-				topNewsVO.Content = reader.GetString(2);
-				topNewsVO.AddDate = reader.GetDateTime(3).ToShortDateString();
-				topNewsVO.CategoryName = reader.GetString(4);
-			}
-			reader.Close();
-			Connection.Close();
+				Connection.Open();
+				SqlDataReader reader = cmd.ExecuteReader();
+				TopNewsVO topNewsVO = new TopNewsVO();
 			
-			return topNewsVO;
+				if(reader.Read())
+				{
+					topNewsVO.TopId = reader.GetInt32(0);
+					topNewsVO.Title = reader.GetString(1);
+					topNewsVO.Content = reader.GetString(2);
+					topNewsVO.AddDate = reader.GetDateTime(3).ToShortDateString();
+					topNewsVO.CategoryName = reader.GetString(4);
+				}
+				reader.Close();
+			
+				return topNewsVO;
+			}
+			finally
+			{
+				Connection.Close();
+			}
 		}
 	}
 }

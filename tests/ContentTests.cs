@@ -112,6 +112,9 @@ namespace web.Tests
 			Assert.Equal(topNews.Title, read.Title);
 			Assert.Equal("头条新闻的内容", read.Content);
 			Assert.Equal("手机", read.CategoryName);
+			// A date that cannot be read fails the insert, and the same object still works after it.
+			topNews.AddDate = "明天";
+			Assert.Throws<FormatException>(() => topNewsDAO.AddTopNewsArticle(topNews));
 			Assert.Equal(2, topNewsDAO.getCategoryId("手机"));
 			Assert.Equal(-1, topNewsDAO.getCategoryId("没有这个分类"));
 		}
