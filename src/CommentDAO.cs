@@ -51,24 +51,31 @@ namespace web.Code
 			string strComment = null;
 			SqlCommand cmd = new SqlCommand("select Content,userName,addTime from comment where TopNewsId = '" + topNewsId + "' and GoodsId='" + goodsId + "' and InformationId = '"+informationId+"'" , Connection);
 
-			Connection.Open();
-			SqlDataReader dataReader = cmd.ExecuteReader();
-			while(dataReader.Read())
+			try
 			{
-				strComment += "<div align='center'>";
-				strComment += "<table width='100%' cellpadding='0' cellspacing='0' border='0' style='padding-top:10px'>";
-				strComment += "<tr bgcolor='#efefef' height='20'>";
-				strComment += "<td width='180' height='20' style='padding-left:20px'>" + dataReader.GetDateTime(2).ToString() + "</td>";
-				strComment += "<td width='10' height='20'></td>";
-				strComment += "<td height='20'>" + HttpUtility.HtmlEncode(dataReader.GetString(1)) + "</td>";
-				strComment += "</tr>";
-				strComment += "<tr>";
-				strComment += "<td colspan='3' style='padding-top:4px'>" + HttpUtility.HtmlEncode(dataReader.GetString(0)) + "</td>";
-				strComment += "</tr>";
-				strComment += "</table>";
-				strComment += "</div>";
+				Connection.Open();
+				SqlDataReader dataReader = cmd.ExecuteReader();
+				while(dataReader.Read())
+				{
+					strComment += "<div align='center'>";
+					strComment += "<table width='100%' cellpadding='0' cellspacing='0' border='0' style='padding-top:10px'>";
+					strComment += "<tr bgcolor='#efefef' height='20'>";
+					strComment += "<td width='180' height='20' style='padding-left:20px'>" + dataReader.GetDateTime(2).ToString() + "</td>";
+					strComment += "<td width='10' height='20'></td>";
+					strComment += "<td height='20'>" + HttpUtility.HtmlEncode(dataReader.GetString(1)) + "</td>";
+					strComment += "</tr>";
+					strComment += "<tr>";
+					strComment += "<td colspan='3' style='padding-top:4px'>" + HttpUtility.HtmlEncode(dataReader.GetString(0)) + "</td>";
+					strComment += "</tr>";
+					strComment += "</table>";
+					strComment += "</div>";
+				}
+				dataReader.Close();
 			}
-			Connection.Close();
+			finally
+			{
+				Connection.Close();
+			}
 			return strComment;
 		}
 	}

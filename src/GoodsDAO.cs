@@ -69,24 +69,30 @@ namespace web.Code
 			GoodsVO goodsVO = new GoodsVO();
 			SqlCommand cmd = new SqlCommand("select * from goods where GoodsId = '" + goodsId + "'" , Connection);
 
-			Connection.Open();		
-			SqlDataReader reader = cmd.ExecuteReader();
-			if(reader.Read())
+			try
 			{
-				goodsVO.GoodsId = Convert.ToInt32(reader["GoodsId"].ToString());
-				goodsVO.SubCategoryId = Convert.ToInt32(reader["SubCategoryId"].ToString());
-				goodsVO.GoodsName = reader["GoodsName"].ToString();
-				goodsVO.ImgUrl = reader["ImgUrl"].ToString();
-				goodsVO.Price = reader["Price"].ToString();
-				goodsVO.Droped_Price = reader["Droped_Price"].ToString();
-				goodsVO.Description = reader["Description"].ToString();
-				goodsVO.AddDate = reader["AddDate"].ToString();
-				goodsVO.Hit = Convert.ToInt32(reader["Hit"].ToString());
-				goodsVO.Tag = reader["Tag"].ToString();
-			}
+				Connection.Open();		
+				SqlDataReader reader = cmd.ExecuteReader();
+				if(reader.Read())
+				{
+					goodsVO.GoodsId = Convert.ToInt32(reader["GoodsId"].ToString());
+					goodsVO.SubCategoryId = Convert.ToInt32(reader["SubCategoryId"].ToString());
+					goodsVO.GoodsName = reader["GoodsName"].ToString();
+					goodsVO.ImgUrl = reader["ImgUrl"].ToString();
+					goodsVO.Price = reader["Price"].ToString();
+					goodsVO.Droped_Price = reader["Droped_Price"].ToString();
+					goodsVO.Description = reader["Description"].ToString();
+					goodsVO.AddDate = reader["AddDate"].ToString();
+					goodsVO.Hit = Convert.ToInt32(reader["Hit"].ToString());
+					goodsVO.Tag = reader["Tag"].ToString();
+				}
 			
-			reader.Close();
-			Connection.Close();
+				reader.Close();
+			}
+			finally
+			{
+				Connection.Close();
+			}
 			
 			return goodsVO;
 		}

@@ -22,21 +22,27 @@ namespace web.Code
 			// Reads only the newest top_news row with IsFirst = 1. If there is none, the returned
 			// TopNewsVO keeps its default values.
 			SqlCommand sqlCommand = new SqlCommand(com,Connection);
-			Connection.Open();
-			//初始化SqldataReader对象
-			SqlDataReader reader = sqlCommand.ExecuteReader();
-			TopNewsVO vo = new TopNewsVO();			
-			if(reader.Read())
+			try
 			{
-				vo.TopId = reader.GetInt32(0);
-				vo.Title = reader.GetString(1);
-				vo.Content = reader.GetString(2);
-				vo.AddDate = reader.GetDateTime(3).ToShortDateString();
+				Connection.Open();
+				//初始化SqldataReader对象
+				SqlDataReader reader = sqlCommand.ExecuteReader();
+				TopNewsVO vo = new TopNewsVO();			
+				if(reader.Read())
+				{
+					vo.TopId = reader.GetInt32(0);
+					vo.Title = reader.GetString(1);
+					vo.Content = reader.GetString(2);
+					vo.AddDate = reader.GetDateTime(3).ToShortDateString();
+				}
+				//关键对象关闭
+				reader.Close();
+				return vo;
 			}
-			//关键对象关闭
-			reader.Close();
-			Connection.Close();
-			return vo;
+			finally
+			{
+				Connection.Close();
+			}
 		}
 		//取得新闻列表
 		public DataSet getTopNewsList()

@@ -19,25 +19,31 @@ namespace web.Code
 			com.Parameters.Add (new SqlParameter("@id", System.Data.SqlDbType.Int));
 			//设置传入存储过程的值
 			com.Parameters["@id"].Value = Id;
-			Connection.Open();
-			//执行存储过程
-			SqlDataReader sqlReader= com.ExecuteReader();
-			//创建实体值对象
-			InformationVO vo = new InformationVO();
-			// If no article has this id, an InformationVO with default fields is returned, not
-			// null.
-			if(sqlReader.Read())
-			{	
-				vo.InformationId = sqlReader.GetInt32(0);
-				vo.Title = sqlReader.GetString(1);
-				vo.Content = sqlReader.GetString(2);
-				// The date becomes a short date string formatted in the server's current culture.
-				vo.AddDate = sqlReader.GetDateTime(3).ToShortDateString();
-				vo.Hit = sqlReader.GetInt32(4);
+			try
+			{
+				Connection.Open();
+				//执行存储过程
+				SqlDataReader sqlReader= com.ExecuteReader();
+				//创建实体值对象
+				InformationVO vo = new InformationVO();
+				// If no article has this id, an InformationVO with default fields is returned, not
+				// null.
+				if(sqlReader.Read())
+				{	
+					vo.InformationId = sqlReader.GetInt32(0);
+					vo.Title = sqlReader.GetString(1);
+					vo.Content = sqlReader.GetString(2);
+					// The date becomes a short date string formatted in the server's current culture.
+					vo.AddDate = sqlReader.GetDateTime(3).ToShortDateString();
+					vo.Hit = sqlReader.GetInt32(4);
+				}
+				sqlReader.Close();
+				return vo;
 			}
-			sqlReader.Close();
-			Connection.Close();
-			return vo;
+			finally
+			{
+				Connection.Close();
+			}
 		}
 		//添加资讯内容
 		public int addInformation(InformationVO informationVO)
@@ -55,10 +61,16 @@ namespace web.Code
 			// AddDate is a string passed to a SmallDateTime parameter, so it must be in a form SQL
 			// Server can convert.
 			com.Parameters["@addDate"].Value=informationVO.AddDate;
-			Connection.Open();
-			//执行存储过程
-			result = com.ExecuteNonQuery();//返回受影响的行数
-			Connection.Close();
+			try
+			{
+				Connection.Open();
+				//执行存储过程
+				result = com.ExecuteNonQuery();//返回受影响的行数
+			}
+			finally
+			{
+				Connection.Close();
+			}
 			return result;
 
 		}
