@@ -51,7 +51,7 @@ namespace web.Code
 			int id = 0;
 			SqlCommand cmd = new SqlCommand("select CustomerId from customers where CustomerName = @name ", Connection);
 			cmd.Parameters.Add(new SqlParameter("@name" , SqlDbType.VarChar));
-			cmd.Parameters["@name"].Value = (object)name ?? string.Empty;
+			cmd.Parameters["@name"].Value = name ?? string.Empty;
 			Connection.Open();
 			SqlDataReader dataReader = cmd.ExecuteReader();
 			if(dataReader.Read())
@@ -72,8 +72,8 @@ namespace web.Code
 			SqlCommand cmd = new SqlCommand("select CustomerId from customers where CustomerName = @name and PassWord = @password " , Connection);
 			cmd.Parameters.Add(new SqlParameter("@name" , SqlDbType.VarChar));
 			cmd.Parameters.Add(new SqlParameter("@password" , SqlDbType.VarChar));
-			cmd.Parameters["@name"].Value = (object)name ?? string.Empty;
-			cmd.Parameters["@password"].Value = (object)password ?? string.Empty;
+			cmd.Parameters["@name"].Value = name ?? string.Empty;
+			cmd.Parameters["@password"].Value = password ?? string.Empty;
 			Connection.Open();
 			SqlDataReader dataReader = cmd.ExecuteReader();
 			if(dataReader.Read())
@@ -120,7 +120,7 @@ namespace web.Code
 		{
 			SqlCommand cmd = new SqlCommand("select IsLogin from customers where CustomerName = @customerName " , Connection);
 			cmd.Parameters.Add(new SqlParameter("@customerName" , SqlDbType.VarChar));
-			cmd.Parameters["@customerName"].Value = (object)customerName ?? string.Empty;
+			cmd.Parameters["@customerName"].Value = customerName ?? string.Empty;
 
 			Connection.Open();
 			SqlDataReader dataReader = cmd.ExecuteReader();
@@ -155,7 +155,7 @@ namespace web.Code
 		{
 			SqlCommand cmd = new SqlCommand("update customers set IsLogin = '1' where CustomerName = @customerName" , Connection);
 			cmd.Parameters.Add(new SqlParameter("@customerName" , SqlDbType.VarChar));
-			cmd.Parameters["@customerName"].Value = (object)customerName ?? string.Empty;
+			cmd.Parameters["@customerName"].Value = customerName ?? string.Empty;
 			Connection.Open();
 			cmd.ExecuteNonQuery();
 			Connection.Close();
@@ -169,7 +169,7 @@ namespace web.Code
 		{
 			SqlCommand cmd = new SqlCommand("update customers set IsLogin = '0' where CustomerName = @customerName" , Connection);
 			cmd.Parameters.Add(new SqlParameter("@customerName" , SqlDbType.VarChar));
-			cmd.Parameters["@customerName"].Value = (object)customerName ?? string.Empty;
+			cmd.Parameters["@customerName"].Value = customerName ?? string.Empty;
 			Connection.Open();
 			cmd.ExecuteNonQuery();
 			Connection.Close();
@@ -184,7 +184,7 @@ namespace web.Code
 			int  id = 0;
 			SqlCommand cmd = new SqlCommand("select CustomerId from customers where CustomerName = @userName" , Connection);
 			cmd.Parameters.Add(new SqlParameter("@userName" , SqlDbType.VarChar));
-			cmd.Parameters["@userName"].Value = (object)userName ?? string.Empty;
+			cmd.Parameters["@userName"].Value = userName ?? string.Empty;
 			Connection.Open();
 			SqlDataReader dataReader = cmd.ExecuteReader();
 			if(dataReader.Read())
@@ -206,8 +206,8 @@ namespace web.Code
 			SqlCommand cmd = new SqlCommand("update customers set PassWord=@newPassWord where CustomerName=@userName" , Connection);
 			cmd.Parameters.Add(new SqlParameter("@newPassWord" , SqlDbType.VarChar));
 			cmd.Parameters.Add(new SqlParameter("@userName" , SqlDbType.VarChar));
-			cmd.Parameters["@newPassWord"].Value = (object)newPassWord ?? string.Empty;
-			cmd.Parameters["@userName"].Value = (object)userName ?? string.Empty;
+			cmd.Parameters["@newPassWord"].Value = newPassWord ?? string.Empty;
+			cmd.Parameters["@userName"].Value = userName ?? string.Empty;
 			Connection.Open();
 			flag = cmd.ExecuteNonQuery();
 			Connection.Close();

@@ -34,7 +34,7 @@ namespace web.Code
 			int rcdCount = 0;
 			SqlCommand cmd = new SqlCommand("select count( GoodsId ) as number from category,SubCategory,goods where category.CategoryId = SubCategory.CategoryId and SubCategory.SubCateId = goods.SubCategoryId and category.CategoryId = @categoryId " , Connection) ;
 			cmd.Parameters.Add(new SqlParameter("@categoryId" , SqlDbType.VarChar));
-			cmd.Parameters["@categoryId"].Value = (object)categoryId ?? string.Empty;
+			cmd.Parameters["@categoryId"].Value = categoryId ?? string.Empty;
 		
 			Connection.Open();
 			rcdCount = Convert.ToInt32(cmd.ExecuteScalar());
@@ -51,7 +51,7 @@ namespace web.Code
 			int rcdCount = 0;
 			SqlCommand cmd = new SqlCommand("select count( GoodsId ) as number from goods where SubCategoryId = @subCategoryId" , Connection) ;
 			cmd.Parameters.Add(new SqlParameter("@subCategoryId" , SqlDbType.VarChar));
-			cmd.Parameters["@subCategoryId"].Value = (object)subCategoryId ?? string.Empty;
+			cmd.Parameters["@subCategoryId"].Value = subCategoryId ?? string.Empty;
 			
 			Connection.Open();
 			rcdCount = Convert.ToInt32(cmd.ExecuteScalar());
@@ -253,7 +253,7 @@ namespace web.Code
 		{
 			SqlCommand cmd = new SqlCommand("select SubCateId, SubCateName from SubCategory where CategoryId = @categoryId" , Connection);
 			cmd.Parameters.Add(new SqlParameter("@categoryId" , SqlDbType.VarChar));
-			cmd.Parameters["@categoryId"].Value = (object)categoryId ?? string.Empty;
+			cmd.Parameters["@categoryId"].Value = categoryId ?? string.Empty;
 			DataSet goodsSet = new DataSet();
 			
 			SqlDataAdapter da = new SqlDataAdapter(cmd);

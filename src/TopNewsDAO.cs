@@ -56,7 +56,7 @@ namespace web.Code
 			int categoryId = -1;
 			SqlCommand cmd = new SqlCommand("select CategoryId from category where CategoryName = @categoryName" , Connection);
 			cmd.Parameters.Add(new SqlParameter("@categoryName" , System.Data.SqlDbType.VarChar));
-			cmd.Parameters["@categoryName"].Value = (object)categoryName ?? string.Empty;
+			cmd.Parameters["@categoryName"].Value = categoryName ?? string.Empty;
 			try
 			{
 				Connection.Open();
