@@ -64,7 +64,7 @@ namespace web.Code
 			//命令语句 
 			string com = "select top 6 InformationId,Title,AddDate from information where CategoryId = 1 order by AddDate desc";
 			// The six newest articles of category 1. The News methods below differ only in
-			// CategoryId, which runs from 2 to 5 in the order PC, mobile, camera, MP3, office.
+			// CategoryId, which runs from 2 to 5 in the order mobile, camera, MP3, office.
 			SqlCommand sqlCommand = new SqlCommand(com,Connection);
 			DataSet dataSet =new DataSet();
 			SqlDataAdapter adapter = new SqlDataAdapter(sqlCommand);
